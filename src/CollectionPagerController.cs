@@ -1,0 +1,5 @@
+/// <summary>
+/// Uses the PagerController behaviour unchanged.
+/// </summary>
+public class CollectionPagerController : PagerController {
+}
