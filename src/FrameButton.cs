@@ -1,0 +1,6 @@
+/// <summary>
+/// The button that sends its click on; removing it leaves the button shown but dead.
+/// </summary>
+public class FrameButton : UIButtonMessage
+{
+}
