@@ -368,7 +368,7 @@ public class GridController : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.4f);
 
-		CellsController.Instance.DestroyAll();
+		PuzzleController.Instance.ClearGrid();
 		PuzzleController.Instance.ContinueDrop();
 		
 		TouchController.Enable = true;

@@ -1,5 +1,6 @@
 // Stand-in for the SS scene manager: one screen and a stack of popups, each an additively loaded scene root named after its scene.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -92,6 +93,13 @@ public class SSSceneManager : MonoBehaviour
 			Destroy(m_Screen.root);
 		}
 		m_Cache.Remove(name);
+		StartCoroutine(Reload(name));
+	}
+
+	// The new scene loads on the next frame, once the old one is gone, as a level load does.
+	IEnumerator Reload(string name)
+	{
+		yield return null;
 		m_Screen = Show(name, null);
 	}
 
