@@ -33,6 +33,15 @@ public static class GameHost
 	/// <summary>Runs one typed command and returns the text view (or what went wrong).</summary>
 	public static string Command(string line)
 	{
+		try {
+			return Run(line);
+		} catch (ArgumentException e) {
+			return e.Message;
+		}
+	}
+
+	static string Run(string line)
+	{
 		string[] a = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 		if (a.Length == 0) return View();
 		switch (a[0] + "/" + a.Length) {
@@ -87,15 +96,12 @@ public static class GameHost
 	public static string View()
 	{
 		StringBuilder sb = new StringBuilder();
-		List<string> open = new List<string>();
-		foreach (GameObject root in Host.Roots) {
-			if (root.activeSelf && root.GetComponent<SSController>() != null && root.name != SceneName.BASE) {
-				open.Add(root.name);
-			}
-		}
+		List<string> open = new List<string>(SSSceneManager.Instance.PopUps);
+		open.Insert(0, SSSceneManager.Instance.CurrentScreen);
 		sb.AppendLine("== " + string.Join(" > ", open));
-		foreach (GameObject root in Host.Roots) {
-			if (open.Contains(root.name) && root.activeSelf) sb.AppendLine(string.Join(Environment.NewLine, Walk(root.transform)));
+		foreach (string name in open) {
+			GameObject root = Host.Roots.Find(r => r.name == name && r.activeSelf);
+			if (root != null) sb.AppendLine(string.Join(Environment.NewLine, Walk(root.transform)));
 		}
 		if (SSTextInput.IsOpen) sb.AppendLine("dialog \"" + SSTextInput.Title + "\": " + SSTextInput.Text);
 		if (Host.Played.Count > m_Played) sb.AppendLine("sounds: " + string.Join(", ", Host.Played.GetRange(m_Played, Host.Played.Count - m_Played)));

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -47,5 +48,62 @@ public abstract class World : IDisposable
 	{
 		GameHost.Boot();
 		Do("click StartButton", "click 1", "click StartButton", "click OkButton", "wait 4");
+	}
+}
+
+/// <summary>Reading and touching the board of a running game.</summary>
+public abstract class BoardWorld : World
+{
+	/// <summary>The creatures on the board that can be touched.</summary>
+	protected static List<CellItem> Board()
+	{
+		List<CellItem> l = new List<CellItem>();
+		Transform cells = Find("Cells").transform;
+		for (int i = 0; i < cells.childCount; i++) {
+			CellItem c = cells.GetChild(i).GetComponent<CellItem>();
+			if (c != null && c.gameObject.activeSelf && c.GetComponent<BoxCollider2D>().enabled) l.Add(c);
+		}
+		return l;
+	}
+
+	protected static string Tap(CellItem c)
+	{
+		return Do("tap " + c.name);
+	}
+
+	protected static bool Waiting(CellItem c)
+	{
+		return c.transform.FindChild("Heart").gameObject.activeSelf;
+	}
+
+	/// <summary>Two free creatures with their eggs broken that match.</summary>
+	protected static CellItem[] Pair()
+	{
+		List<CellItem> b = Board().FindAll(c => c.CType == CellType.NORMAL && c.IsEggBreak && c.HeadId < 1000 && !Waiting(c));
+		foreach (CellItem a in b)
+			foreach (CellItem o in b)
+				if (a != o && a.Compare(o) > 0) return new[] { a, o };
+		return null;
+	}
+
+	protected static int Score
+	{
+		get { return int.Parse(Get<UILabel>("PlayerScore").text); }
+	}
+
+	/// <summary>Plays stage 1 as a user would until the clear popup opens.</summary>
+	protected static void PlayToVictory()
+	{
+		PlayStage1();
+		for (int i = 0; i < 300 && Find(SceneName.STAGE_CLEAR) == null; i++) {
+			List<CellItem> b = Board();
+			CellItem ga = b.Find(c => c.HeadId == 1001 && c.IsEggBreak), gb = b.Find(c => c.HeadId == 1002 && c.IsEggBreak);
+			CellItem[] p = Pair();
+			CellItem egg = b.Find(c => !c.IsEggBreak);
+			if (ga != null && gb != null) { Tap(ga); Tap(gb); }
+			else if (p != null) { Tap(p[0]); Tap(p[1]); }
+			else if (egg != null) Tap(egg);
+			Do("wait 0.3");
+		}
 	}
 }

@@ -87,19 +87,20 @@ public class SSSceneManager : MonoBehaviour
 		CloseAll();
 		if (m_Screen == null) return;
 		string name = m_Screen.name;
-		if (m_Screen.root != null)
+		GameObject old = m_Screen.root;
+		if (old != null)
 		{
-			m_Screen.root.SetActive(false);
-			Destroy(m_Screen.root);
+			old.SetActive(false);
+			Destroy(old);
 		}
 		m_Cache.Remove(name);
-		StartCoroutine(Reload(name));
+		StartCoroutine(Reload(name, old));
 	}
 
-	// The new scene loads on the next frame, once the old one is gone, as a level load does.
-	IEnumerator Reload(string name)
+	// The new scene loads once the old one is gone, as a level load does.
+	IEnumerator Reload(string name, GameObject old)
 	{
-		yield return null;
+		while (old != null) yield return null;
 		m_Screen = Show(name, null);
 	}
 
