@@ -194,7 +194,7 @@ public class PlayTests : BoardWorld
 	[Fact]
 	public void TappingSelectsCancelsMatchesAndRemovesThePairAfterTheWait()
 	{
-		PlayStage1();
+		PlayStage(1);
 		CellItem[] p = Pair();
 		Assert.Contains(p[0].name + " " + p[0].HeadId + "/" + p[0].BodyId + " *", Tap(p[0]));
 		Assert.DoesNotContain(" *", Tap(p[0]));
@@ -215,7 +215,7 @@ public class PlayTests : BoardWorld
 	[Fact]
 	public void EggsTakeTapHitsWithOneSoundPerTouchAndBreakScoringTheirKind()
 	{
-		PlayStage1();
+		PlayStage(1);
 		CellItem egg = Board().Find(c => !c.IsEggBreak);
 		string view = Tap(egg);
 		Assert.Equal(10, Score);
@@ -250,7 +250,7 @@ public class PlayTests : BoardWorld
 	[Fact]
 	public void AFullBoardWithNoPairWaitingLosesAndRetryOrStageSelectLeave()
 	{
-		PlayStage1();
+		PlayStage(1);
 		Do("wait 25");
 		Assert.StartsWith("== GameScene > StageOverWindow", GameHost.View());
 		Assert.Equal(16, Board().Count);
@@ -264,7 +264,7 @@ public class PlayTests : BoardWorld
 	[Fact]
 	public void PauseHoldsDropsAndTimersAndResumeRetryStageSelectLeaveIt()
 	{
-		PlayStage1();
+		PlayStage(1);
 		string view = Do("click PauseButton");
 		Assert.StartsWith("== GameScene > GamePauseWindow", view);
 		Assert.Contains("StageCode \"1\"", view);
@@ -284,7 +284,7 @@ public class PlayTests : BoardWorld
 	[Fact]
 	public void SupportItemsUseOneStartTheirEffectAndKeepTheCountAfterTheGame()
 	{
-		PlayStage1();
+		PlayStage(1);
 		Assert.Contains("0 (button) { Background [si_item_off_01] | OnEffect [si_item_01] | Quantity [num_2]", Do("click 0"));
 		Assert.True(SupportItemController.Instance.CheckActive(SupportItemCode.Fan));
 		Do("wait 10.5");

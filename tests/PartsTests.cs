@@ -256,7 +256,7 @@ public class PartsTests : World
 	[Fact]
 	public void GridTouchController3DTapsAndDragsReachThePuzzle()
 	{
-		PlayStage1();
+		PlayStage(1);
 		GameObject camObj = Find("GameCamera");
 		UnityEngine.Object.Destroy(camObj.GetComponent<GridTouchController2D>());
 		Scenes.Set(camObj.AddComponent<GridTouchController>(), "cam", camObj.GetComponent<Camera>());

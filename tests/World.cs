@@ -43,11 +43,16 @@ public abstract class World : IDisposable
 		return GameObject.Find(name).GetComponent<T>();
 	}
 
-	/// <summary>Boots the game and plays into stage 1 until the first wave has landed.</summary>
-	protected static void PlayStage1()
+	/// <summary>Boots the game, opens stage n (clearing the ones before it) and plays until the first wave has landed.</summary>
+	protected static void PlayStage(int n)
 	{
+		Host.Reset();
 		GameHost.Boot();
-		Do("click StartButton", "click 1", "click StartButton", "click OkButton", "wait 4");
+		for (int i = 1; i < n; i++) {
+			GameSceneController.StageIndex = i;
+			PlayerDataManager.SaveStageResult(1);
+		}
+		Do("click StartButton", n > 9 ? "click NextButton" : "show", "click " + n, "click StartButton", n == 1 ? "click OkButton" : "show", "wait 4");
 	}
 }
 
@@ -91,10 +96,17 @@ public abstract class BoardWorld : World
 		get { return int.Parse(Get<UILabel>("PlayerScore").text); }
 	}
 
+	/// <summary>Waits until a creature the test looks for is on the board.</summary>
+	protected static CellItem WaitFor(Predicate<CellItem> match)
+	{
+		for (int i = 0; i < 100 && !Board().Exists(match); i++) Do("wait 0.1");
+		return Board().Find(match);
+	}
+
 	/// <summary>Plays stage 1 as a user would until the clear popup opens.</summary>
 	protected static void PlayToVictory()
 	{
-		PlayStage1();
+		PlayStage(1);
 		for (int i = 0; i < 300 && Find(SceneName.STAGE_CLEAR) == null; i++) {
 			List<CellItem> b = Board();
 			CellItem ga = b.Find(c => c.HeadId == 1001 && c.IsEggBreak), gb = b.Find(c => c.HeadId == 1002 && c.IsEggBreak);
