@@ -27,29 +27,9 @@ public static class PlayerDataManager
 		}
 	}
 
-	public static int PlayerStars
-	{
-		get
-		{
-			int sum = 0;
-			for(int i = 1; i <= StageDataManager.NumberStage; i++) {
-				sum += PlayerPrefs.GetInt("star_" + i, 0);
-			}
-			return sum;
-		}
-	}
+	public static int PlayerStars { get { return Sum("star_"); } }
 
-	public static int PlayerPoint
-	{
-		get
-		{
-			int sum = 0;
-			for(int i = 1; i <= StageDataManager.NumberStage; i++) {
-				sum += PlayerPrefs.GetInt("best_" + i, 0);
-			}
-			return sum;
-		}
-	}
+	public static int PlayerPoint { get { return Sum("best_"); } }
 
 	/// <summary>
 	/// On the first run only: stage 1 and the stages without a lock open, a few of each support item.
@@ -203,6 +183,18 @@ public static class PlayerDataManager
 			PlayerPrefs.SetInt("item_" + item.Type, item.Quantity);
 		}
 		PlayerPrefs.Save();
+	}
+
+	/// <summary>
+	/// The saved values of every stage under key + stage id, added up.
+	/// </summary>
+	private static int Sum(string key)
+	{
+		int sum = 0;
+		for(int i = 1; i <= StageDataManager.NumberStage; i++) {
+			sum += PlayerPrefs.GetInt(key + i, 0);
+		}
+		return sum;
 	}
 
 	private static bool IsCollected(int id)
