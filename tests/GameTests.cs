@@ -225,6 +225,12 @@ public class PlayTests : BoardWorld
 		Assert.True(egg.IsEggBreak);
 		Assert.Equal(10 + 10 + 10 + 20, Score);
 		Assert.Contains("peel_egg", view);
+		WaitFor(c => !c.IsEggBreak && Board().FindAll(o => !o.IsEggBreak).Count > 1);
+		Do("wait 0.5");
+		List<CellItem> eggs = Board().FindAll(c => !c.IsEggBreak);
+		view = Do("drag " + eggs[0].name + " " + eggs[1].name);
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(view, "hit_egg"));
+		Assert.True(Score >= 50 + 20);
 	}
 
 	[Fact]
