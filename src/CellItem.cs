@@ -24,6 +24,7 @@ public class CellItem : MonoBehaviour
 	public int HeadId { get; private set; }
 	public int BodyId { get; private set; }
 	public CellType CType { get; private set; }
+	public bool IsGolden { get { return HeadId == GOLDEN_A || HeadId == GOLDEN_B; } }
 	public Point2 GridPosition { get; set; }
 	/// <summary>
 	/// The localPosition CellsController moves it to.

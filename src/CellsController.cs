@@ -165,22 +165,18 @@ public class CellsController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Removes every creature and frees every grid cell.
+	/// Removes every creature but the golden pair, which drops only once a stage; its columns close
+	/// up under it.
 	/// </summary>
 	public void DestroyAll()
 	{
-		foreach(CellItem c in m_Cells) {
-			if(c != null) {
-				c.GetComponent<BoxCollider2D>().enabled = false;
-				Destroy(c.gameObject);
+		foreach(CellItem c in m_Cells.ToArray()) {
+			if(!IsLive(c) || c.IsGolden) {
+				continue;
 			}
-		}
-		m_Cells.Clear();
-
-		for(int r = 0; r < GridController.GRID_ROW; r++) {
-			for(int col = 0; col < GridController.GRID_COL; col++) {
-				GridController.Instance.SetCellUnused(new Point2(r, col));
-			}
+			c.GetComponent<BoxCollider2D>().enabled = false;
+			GridController.Instance.DeleteKonchi(c.GridPosition);
+			Destroy(c.gameObject);
 		}
 	}
 

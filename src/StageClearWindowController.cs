@@ -64,22 +64,21 @@ public class StageClearWindowController : SSController
 				// Removing the FrameButton leaves the next-stage button visible but unclickable.
 				Destroy(lockObject.GetComponentInChildren<FrameButton>());
 			}
-			if ((bool)_data["is_new_hiscore"])
-			{
-				// The record title is only switched when a next stage exists; on the last stage it
-				// keeps whatever state it already had.
-				GameObject.Find("RecordTitle").SetActive(true);
-			}
-			else
-			{
-				GameObject.Find("RecordTitle").SetActive(false);
-			}
 		}
 		else
 		{
 			GameObject lockObject = GameObject.Find("NextStageButton");
 			lockObject.GetComponentInChildren<UISprite>().color = new Color(1,1,1,0.7f);
 			Destroy(lockObject.GetComponentInChildren<FrameButton>());
+		}
+		if ((bool)_data["is_new_hiscore"])
+		{
+			// The record title is switched on every stage, the last one too.
+			GameObject.Find("RecordTitle").SetActive(true);
+		}
+		else
+		{
+			GameObject.Find("RecordTitle").SetActive(false);
 		}
 
 		m_StageCode.StaticSet(GameSceneController.StageIndex);

@@ -43,11 +43,24 @@ public class RulesTests : BoardWorld
 		Assert.DoesNotContain(Board(), c => c.CType != CellType.NORMAL);
 		Assert.Contains(SoundName.SE_BONUS, Host.Played);
 
+		// The destroy item clears the board but for the golden pair, which lands on the bottom row and still wins.
 		PlayStage(3);
+		for (int i = 0; i < 100 && !Board().Exists(c => c.IsGolden); i++) {
+			CellItem[] p3 = Pair();
+			if (p3 != null) { Tap(p3[0]); Tap(p3[1]); }
+			Do("wait 0.3");
+		}
 		Tap(WaitFor(c => c.CType == CellType.DESTROY_ITEM));
 		Do("wait 0.5");
-		Assert.Empty(Board());
+		List<CellItem> gold = Board();
+		Assert.True(gold.Count == 2 && gold.TrueForAll(c => c.IsGolden && c.IsEggBreak));
 		Assert.True(TouchController.Enable);
+		Do("wait 1");
+		Assert.True(gold.TrueForAll(c => c.GridPosition.x == gold.FindAll(o => o.GridPosition.y == c.GridPosition.y && o.GridPosition.x < c.GridPosition.x).Count && c.transform.localPosition == c.Target));
+		Tap(gold[0]);
+		Tap(gold[1]);
+		Do("wait 2");
+		Assert.NotNull(Find(SceneName.STAGE_CLEAR));
 	}
 
 	[Fact]
@@ -186,7 +199,7 @@ public class RulesTests : BoardWorld
 		}
 		GameSceneController.StageIndex = 10;
 		SSSceneManager.Instance.PopUp(SceneName.STAGE_CLEAR, new Hashtable { { "player_score", 1 }, { "is_new_hiscore", false } });
-		Do("wait 0.1");
+		Assert.DoesNotContain("RecordTitle", Do("wait 0.1"));
 		Assert.Null(Find("NextStageButton").GetComponent<FrameButton>());
 		Do("click NextStageButton");
 		Assert.Equal(10, GameSceneController.StageIndex);
