@@ -29,15 +29,15 @@ public class AnimationList : MonoBehaviour
 
 		// An empty list throws here.
 		m_List[0].SetParent(this);
+		int lastId = m_List[0].Id;
 
 		for (int i=1; i<m_List.Count; i++)
 		{
-			// Gaps in Ids are closed so that each step number follows on from the one before; for
-			// example, Ids 0, 3, 3 become 0, 1, 3.
-			if (m_List[i].Id - m_List[i-1].Id > 1)
-			{
-				m_List[i].Id = m_List[i-1].Id + 1;
-			}
+			// Gaps in Ids are closed so that each step number follows on from the one before, and
+			// equal Ids stay equal; for example, Ids 0, 3, 3 become 0, 1, 1.
+			int id = m_List[i].Id;
+			m_List[i].Id = m_List[i-1].Id + (id == lastId ? 0 : 1);
+			lastId = id;
 
 			m_List[i].SetParent(this);
 		}

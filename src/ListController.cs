@@ -88,12 +88,10 @@ public class ListController : MonoBehaviour
 		StartInit(data);
 	}
 	
-	/// <summary>
-	/// The given hashtable is ignored; items get the internal _hashData, which starts empty.
-	/// </summary>
 	public virtual void Init(int itemCount, Hashtable data)
 	{
 		_dataType = DataType.Hash;
+		_hashData = data;
 		StartInit<object>(null);
 	}
 	
@@ -318,7 +316,7 @@ public class ListController : MonoBehaviour
 	public void MoveUpLeft()
 	{
 		// No further step once the position is past the list length.
-		if((direction == ListDirection.Horizontal && _trans.localPosition.x > _listLength) || (direction == ListDirection.Vertical && _trans.localPosition.y > _listLength))
+		if((direction == ListDirection.Horizontal && -_trans.localPosition.x > _listLength) || (direction == ListDirection.Vertical && _trans.localPosition.y > _listLength))
 		{
 			return;
 		}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -103,8 +104,13 @@ public class PartsTests : World
 		return root.transform.Find(child).GetComponent<UILabel>().text;
 	}
 
-	[Fact]
-	public void ListControllerCreatesLaysOutReportsAndKeepsItemsNearTheViewActive()
+	class DataRow : ListItemController
+	{
+		public object Data;
+		public override void SetData(Hashtable hash) { Data = hash; }
+	}
+
+	static ListController MakeList(ListDirection direction)
 	{
 		GameObject holder = new GameObject("Prefabs");
 		holder.SetActive(false);
@@ -131,9 +137,18 @@ public class PartsTests : World
 		list.itemNum = 12;
 		list.itemPadding = new Vector2(0, 5);
 		list.delayCreateTime = 0.1f;
-		list.direction = ListDirection.Vertical;
+		list.direction = direction;
 		list.listType = ListType.DisableUpAndDown;
 		list.moveOffset = 410;
+		prefab.AddComponent<DataRow>();
+		return list;
+	}
+
+	[Fact]
+	public void ListControllerCreatesLaysOutReportsAndKeepsItemsNearTheViewActive()
+	{
+		ListController list = MakeList(ListDirection.Vertical);
+		GameObject go = list.gameObject;
 		var events = new List<string>();
 		list.onItemTap = (i, o) => events.Add("tap " + i + " " + o.name);
 		list.onDragStart = i => events.Add("start " + i);
@@ -168,6 +183,19 @@ public class PartsTests : World
 		Host.Run(2f);
 		Assert.Equal(410, go.transform.localPosition.y, 3);
 		Assert.Equal("111111000000", Active(table));
+
+		// A horizontal list stops stepping left past its length (12 items 100 wide), and items get the caller's table.
+		ListController h = MakeList(ListDirection.Horizontal);
+		h.gameObject.SetActive(true);
+		Hashtable data = new Hashtable();
+		h.Init(0, data);
+		Host.Run(1.5f);
+		Assert.Same(data, h.transform.Find("Table").GetChild(0).GetComponent<DataRow>().Data);
+		for (int i = 0; i < 6; i++) {
+			h.MoveUpLeft();
+			Host.Run(1f);
+		}
+		Assert.Equal(-1230, h.transform.localPosition.x, 3);
 	}
 
 	static void Drag(GameObject item)
@@ -202,8 +230,9 @@ public class PartsTests : World
 		AnimationListItem late = AnimItem("Late", 4, AnimationListType.Alpha, 0.5f);
 		AnimationListItem quick = AnimItem("Quick", 0, AnimationListType.Alpha, 0.5f);
 		AnimationListItem slow = AnimItem("Slow", 0, AnimationListType.Fill, 1f);
+		AnimationListItem late2 = AnimItem("Late2", 4, AnimationListType.Alpha, 0.5f);
 		AnimationList list = new GameObject("List").AddComponent<AnimationList>();
-		Scenes.Set(list, "m_List", new List<AnimationListItem> { late, quick, slow });
+		Scenes.Set(list, "m_List", new List<AnimationListItem> { late, quick, slow, late2 });
 		Host.Step();
 		UISprite q = quick.GetComponent<UISprite>(), s = slow.GetComponent<UISprite>(), l = late.GetComponent<UISprite>();
 		Assert.Equal(new[] { 0f, 0f, 0f }, new[] { q.alpha, s.fillAmount, l.alpha });
@@ -216,6 +245,7 @@ public class PartsTests : World
 		Host.Run(0.6f);
 		Assert.Equal(1f, s.fillAmount);
 		Assert.InRange(l.alpha, 0.1f, 0.5f);
+		Assert.Equal(l.alpha, late2.GetComponent<UISprite>().alpha);
 		Host.Run(0.5f);
 		Assert.Equal(1f, l.alpha);
 	}
