@@ -12,8 +12,15 @@ public class PartsTests : World
 	{
 		Directory.CreateDirectory(dir);
 		string path = Path.Combine(dir, name);
-		File.WriteAllBytes(path, new Texture2D(size, size).EncodeToPNG());
+		byte[] rgba = new byte[size * size * 4];
+		for (int i = 0; i < rgba.Length; i++) rgba[i] = (byte)(i * 37 + 11);
+		using (FileStream f = File.Create(path)) new StbImageWriteSharp.ImageWriter().WritePng(rgba, size, size, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, f);
 		return path;
+	}
+
+	static byte[] Pixels(string path)
+	{
+		return StbImageSharp.ImageResult.FromMemory(File.ReadAllBytes(path), StbImageSharp.ColorComponents.RedGreenBlueAlpha).Data;
 	}
 
 	static ImagePicker Picker(out List<string> reported)
@@ -57,6 +64,7 @@ public class PartsTests : World
 			Host.Run(0.1f);
 			string copy = Path.Combine(Application.persistentDataPath, name);
 			Assert.True(File.Exists(copy) && File.Exists(streamed));
+			Assert.Equal(Pixels(streamed), Pixels(copy));
 			Assert.Equal(new[] { name }, reported);
 
 			picker.SelectPictureAtName(name);

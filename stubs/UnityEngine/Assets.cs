@@ -2,10 +2,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json;
+using StbImageSharp;
+using StbImageWriteSharp;
 
 namespace UnityEngine
 {
@@ -77,59 +78,28 @@ namespace UnityEngine
 
 	public sealed class Texture2D : Texture
 	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		byte[] m_Pixels;	// RGBA, top row first
 
-		// Size from a PNG or JPEG header; null for other data.
+		public Texture2D(int width, int height) { this.width = width; this.height = height; m_Pixels = new byte[width * height * 4]; }
+
+		// Decoded by StbImageSharp (PNG, JPEG); null for data that is not a picture.
 		internal static Texture2D FromBytes(byte[] b)
 		{
 			if (b == null) return null;
-			if (b.Length >= 24 && b[0] == 0x89 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G') return new Texture2D(BE(b, 16, 4), BE(b, 20, 4));
-			if (b.Length < 4 || b[0] != 0xFF || b[1] != 0xD8) return null;
-			for (int i = 2; i + 9 < b.Length && b[i] == 0xFF; i += 2 + BE(b, i + 2, 2))
+			try
 			{
-				int m = b[i + 1];
-				if (m >= 0xC0 && m <= 0xCF && m != 0xC4 && m != 0xC8 && m != 0xCC) return new Texture2D(BE(b, i + 7, 2), BE(b, i + 5, 2));
+				ImageResult r = ImageResult.FromMemory(b, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
+				return new Texture2D(0, 0) { width = r.Width, height = r.Height, m_Pixels = r.Data };
 			}
-			return null;
+			catch (Exception) { return null; }
 		}
 
-		static int BE(byte[] b, int at, int n)
-		{
-			int v = 0;
-			for (int i = 0; i < n; i++) v = (v << 8) | b[at + i];
-			return v;
-		}
-
-		// A valid PNG of this size, transparent black.
+		// Its pixels, written by StbImageWriteSharp.
 		public byte[] EncodeToPNG()
 		{
-			int w = Math.Max(width, 1), h = Math.Max(height, 1);
-			var raw = new MemoryStream();
-			using (var z = new ZLibStream(raw, CompressionLevel.Optimal, true)) z.Write(new byte[(w * 4 + 1) * h]);
 			var png = new MemoryStream();
-			png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });
-			Chunk(png, "IHDR", new byte[] { (byte)(w >> 24), (byte)(w >> 16), (byte)(w >> 8), (byte)w, (byte)(h >> 24), (byte)(h >> 16), (byte)(h >> 8), (byte)h, 8, 6, 0, 0, 0 });
-			Chunk(png, "IDAT", raw.ToArray());
-			Chunk(png, "IEND", new byte[0]);
+			new ImageWriter().WritePng(m_Pixels, width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, png);
 			return png.ToArray();
-		}
-
-		static void Chunk(Stream s, string type, byte[] data)
-		{
-			byte[] d = new byte[data.Length + 4];
-			Encoding.ASCII.GetBytes(type).CopyTo(d, 0);
-			data.CopyTo(d, 4);
-			uint crc = 0xFFFFFFFF;
-			foreach (byte x in d)
-			{
-				crc ^= x;
-				for (int k = 0; k < 8; k++) crc = (crc >> 1) ^ (0xEDB88320 & (uint)-(int)(crc & 1));
-			}
-			crc = ~crc;
-			int n = data.Length;
-			s.Write(new byte[] { (byte)(n >> 24), (byte)(n >> 16), (byte)(n >> 8), (byte)n });
-			s.Write(d);
-			s.Write(new byte[] { (byte)(crc >> 24), (byte)(crc >> 16), (byte)(crc >> 8), (byte)crc });
 		}
 	}
 
