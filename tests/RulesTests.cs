@@ -175,7 +175,7 @@ public class RulesTests : BoardWorld
 		int golden = 0;
 		Transform cells = Find("Cells").transform;
 		for (int i = 0; i < cells.childCount; i++) {
-			if (cells.GetChild(i).GetComponent<CellItem>().HeadId > 1000) golden++;
+			if (cells.GetChild(i).GetComponent<CellItem>().IsGolden) golden++;
 		}
 		Assert.Equal(2, golden);
 	}

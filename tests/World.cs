@@ -84,7 +84,7 @@ public abstract class BoardWorld : World
 	/// <summary>Two free creatures with their eggs broken that match.</summary>
 	protected static CellItem[] Pair()
 	{
-		List<CellItem> b = Board().FindAll(c => c.CType == CellType.NORMAL && c.IsEggBreak && c.HeadId < 1000 && !Waiting(c));
+		List<CellItem> b = Board().FindAll(c => c.CType == CellType.NORMAL && c.IsEggBreak && !c.IsGolden && !Waiting(c));
 		foreach (CellItem a in b)
 			foreach (CellItem o in b)
 				if (a != o && a.Compare(o) > 0) return new[] { a, o };
