@@ -1,5 +1,6 @@
 // The host program: starts the game as the Unity player would, runs the frames and hands typed commands on.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
@@ -9,6 +10,7 @@ public static class GameHost
 {
 	static int m_Played;
 	static int m_Logs;
+	static List<Vector3> m_Bursts = new List<Vector3>();
 
 	public static void Main()
 	{
@@ -18,6 +20,7 @@ public static class GameHost
 		while (!Host.QuitRequested && (line = Console.ReadLine()) != null) {
 			Console.WriteLine(Command(line));
 		}
+		Host.EndScenes();
 	}
 
 	/// <summary>Loads BaseScene, then shows the first screen.</summary>
@@ -25,6 +28,7 @@ public static class GameHost
 	{
 		Scenes.Register();
 		m_Played = m_Logs = 0;
+		m_Bursts.Clear();
 		Application.LoadLevelAdditive(SceneName.BASE);
 		SSSceneManager.Instance.Screen(Config.FIRST_LOAD_SCENE);
 		Host.Run(0.1f);
@@ -72,8 +76,30 @@ public static class GameHost
 
 	public static void Click(string name)
 	{
-		UICamera.Notify(Find(name), "OnClick", null);
+		UICamera.Notify(Uncovered(name), "OnClick", null);
 		Host.Run(0.1f);
+	}
+
+	/// <summary>What a click reaches: with a popup open, only the topmost popup's objects, as its backing catches touches.</summary>
+	static GameObject Uncovered(string name)
+	{
+		List<string> popups = SSSceneManager.Instance.PopUps;
+		if (popups.Count == 0) return Find(name);
+		string top = popups[popups.Count - 1];
+		GameObject go = Under(Host.Roots.Find(r => r.name == top && r.activeSelf).transform, name);
+		if (go != null) return go;
+		Find(name);
+		throw new ArgumentException(name + " is covered by " + top);
+	}
+
+	static GameObject Under(Transform t, string name)
+	{
+		if (t.name == name) return t.gameObject;
+		for (int i = 0; i < t.childCount; i++) {
+			GameObject go = t.GetChild(i).gameObject.activeSelf ? Under(t.GetChild(i), name) : null;
+			if (go != null) return go;
+		}
+		return null;
 	}
 
 	/// <summary>A touch through Input: pressed on the first creature, moved over the board to the second, released.</summary>
@@ -103,11 +129,15 @@ public static class GameHost
 			GameObject root = Host.Roots.Find(r => r.name == name && r.activeSelf);
 			if (root != null) sb.AppendLine(string.Join(Environment.NewLine, Walk(root.transform)));
 		}
+		if (m_Bursts.Count > 0) sb.AppendLine("touch: star burst at " + string.Join(", ", m_Bursts.ConvertAll(p => "(" + p.x.ToString("0.00", CultureInfo.InvariantCulture) + ", " + p.y.ToString("0.00", CultureInfo.InvariantCulture) + ")")));
+		GameObject loop = GameObject.Find("Loop");
+		if (loop != null) sb.AppendLine("spinner: Loop at " + ((loop.transform.localEulerAngles.z % 360 + 360) % 360).ToString("0", CultureInfo.InvariantCulture) + "°");
 		if (SSTextInput.IsOpen) sb.AppendLine("dialog \"" + SSTextInput.Title + "\": " + SSTextInput.Text);
 		if (Host.Played.Count > m_Played) sb.AppendLine("sounds: " + string.Join(", ", Host.Played.GetRange(m_Played, Host.Played.Count - m_Played)));
 		foreach (string l in Host.Logs.GetRange(m_Logs, Host.Logs.Count - m_Logs)) sb.AppendLine("log: " + l);
 		m_Played = Host.Played.Count;
 		m_Logs = Host.Logs.Count;
+		m_Bursts.Clear();
 		return sb.ToString().TrimEnd();
 	}
 
@@ -160,5 +190,18 @@ public static class GameHost
 			lines.Add("row " + r + ": " + string.Join("|", line).TrimEnd());
 		}
 		return lines;
+	}
+
+	/// <summary>A star burst's own short life, as a Unity particle prefab destroys itself once its particles are out; the view tells where it landed.</summary>
+	public class StarBurst : MonoBehaviour
+	{
+		public float Life = 0.5f;
+
+		IEnumerator Start()
+		{
+			m_Bursts.Add(transform.position);
+			yield return new WaitForSeconds(Life);
+			Destroy(gameObject);
+		}
 	}
 }

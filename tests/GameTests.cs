@@ -1,5 +1,7 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using Prime31;
 using UnityEngine;
 using Xunit;
@@ -155,9 +157,14 @@ public class ScreenTests : World
 		float angle = Find("Loop").transform.localEulerAngles.z;
 		Host.Press(new Vector3(320, 480, 0));
 		Host.Step();
-		Assert.NotNull(Find("BigStar(Clone)"));
 		Assert.True(Find("BigStar(Clone)").particleEmitter.emit);
 		Assert.NotEqual(angle, Find("Loop").transform.localEulerAngles.z);
+		string view = Do("wait 0.1");
+		Assert.Contains("touch: star burst at (0.00, 0.00)", view);
+		Assert.Contains("spinner: Loop at 347°", view);
+		view = Do("wait 0.5");
+		Assert.DoesNotContain("touch:", view);
+		Assert.Null(Find("BigStar(Clone)"));
 	}
 }
 
@@ -274,6 +281,7 @@ public class PlayTests : BoardWorld
 		string view = Do("click PauseButton");
 		Assert.StartsWith("== GameScene > GamePauseWindow", view);
 		Assert.Contains("StageCode \"1\"", view);
+		Assert.Equal("4 is covered by GamePauseWindow", Do("click 4"));
 		int n = Board().Count;
 		Assert.Contains("PauseTitle [pause_0]", Do("wait 3"));
 		Assert.Equal(n, Board().Count);
@@ -304,5 +312,19 @@ public class PlayTests : BoardWorld
 		Do("click PauseButton", "click StageSelectButton");
 		List<PlayerSupportItemData> items = PlayerDataManager.LoadSupportItemData();
 		Assert.Equal(new[] { 2, 2, 3, 3, 0 }, items.ConvertAll(i => i.Quantity).ToArray());
+	}
+
+	[Fact]
+	public void QuittingMidGameEndsTheScenesSoTheItemUsedStaysSpent()
+	{
+		TextWriter output = Console.Out;
+		Console.SetIn(new StringReader("click StartButton\nclick 1\nclick StartButton\nclick OkButton\nwait 4\nclick 4\nquit\n"));
+		Console.SetOut(new StringWriter());
+		try {
+			GameHost.Main();
+		} finally {
+			Console.SetOut(output);
+		}
+		Assert.Equal(2, PlayerDataManager.LoadSupportItemData()[4].Quantity);
 	}
 }

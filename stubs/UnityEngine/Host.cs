@@ -89,10 +89,16 @@ namespace UnityEngine
 			Input.s_Keys.Clear();
 		}
 
+		// Ends every scene as the player does on exit: each object disabled, then destroyed.
+		public static void EndScenes()
+		{
+			for (int i = 0; i < 5 && s_Objects.Count > 0; i++) foreach (GameObject go in Roots) Kill(go);
+		}
+
 		// Destroys every object at once, drops coroutines, input, time, logs; keeps scenes and folders.
 		public static void Reset()
 		{
-			for (int i = 0; i < 5 && s_Objects.Count > 0; i++) foreach (GameObject go in Roots) Kill(go);
+			EndScenes();
 			s_Objects.Clear();
 			s_Destroy.Clear();
 			s_Routines.Clear();
