@@ -240,11 +240,11 @@ public class ImagePicker : MonoBehaviour
 	
 	public void DelLoadedImage()
 	{
-		// Deletes only when the stored value resolves as a path; a bare name such as the avatar
-		// name is taken relative to the working directory.
-		if (File.Exists(_loadedFilePath)) {
-			File.Delete(_loadedFilePath);
-			Debug.Log (">> Deleted file: " + _loadedFilePath);
+		// The stored value is tried as a path first, then under persistent data, as the load does.
+		string filePath = File.Exists(_loadedFilePath) ? _loadedFilePath : Path.Combine(Application.persistentDataPath, _loadedFilePath ?? "");
+		if (File.Exists(filePath)) {
+			File.Delete(filePath);
+			Debug.Log (">> Deleted file: " + filePath);
 		}
 	}
 }

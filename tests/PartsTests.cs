@@ -71,11 +71,13 @@ public class PartsTests : World
 			Host.Run(0.1f);
 			Assert.True(picker.IsSuccess);
 			Assert.Equal(5, picker.UserAvatar.mainTexture.width);
-
-			picker.SelectPictureAtName(copy);
-			Host.Run(0.1f);
 			picker.DelLoadedImage();
 			Assert.False(File.Exists(copy));
+
+			picker.SelectPictureAtName(streamed);
+			Host.Run(0.1f);
+			picker.DelLoadedImage();
+			Assert.False(File.Exists(streamed));
 		} finally {
 			File.Delete(streamed);
 		}
