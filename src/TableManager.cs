@@ -47,8 +47,8 @@ public class TableManager {
 		
 		Transform mItemTrans = item.transform;
 		Vector3 localScale = mItemTrans.localScale;
-		// The shared bounds are scaled in place on every call, so a prefab scale other than 1
-		// builds up across items.
+		// A copy of the shared bounds is scaled, so the scale is applied once for each item.
+		Bounds b = GetItemBounds();
 		b.min = Vector3.Scale(b.min, localScale);
 		b.max = Vector3.Scale(b.max, localScale);
 		

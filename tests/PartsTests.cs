@@ -194,13 +194,17 @@ public class PartsTests : World
 		Assert.Equal(410, go.transform.localPosition.y, 3);
 		Assert.Equal("111111000000", Active(table));
 
-		// A horizontal list stops stepping left past its length (12 items 100 wide), and items get the caller's table.
+		// A horizontal list stops stepping left past its length (12 items 100 wide), and items get the caller's table;
+		// a prefab scaled 2 lays its items 200 apart.
 		ListController h = MakeList(ListDirection.Horizontal);
+		h.item.transform.localScale = new Vector3(2, 2, 2);
 		h.gameObject.SetActive(true);
 		Hashtable data = new Hashtable();
 		h.Init(0, data);
 		Host.Run(1.5f);
-		Assert.Same(data, h.transform.Find("Table").GetChild(0).GetComponent<DataRow>().Data);
+		Transform items = h.transform.Find("Table");
+		Assert.Same(data, items.GetChild(0).GetComponent<DataRow>().Data);
+		for (int i = 1; i < 12; i++) Assert.Equal(200, items.GetChild(i).localPosition.x - items.GetChild(i - 1).localPosition.x, 3);
 		for (int i = 0; i < 6; i++) {
 			h.MoveUpLeft();
 			Host.Run(1f);
