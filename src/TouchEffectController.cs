@@ -29,12 +29,12 @@ public class TouchEffectController : MonoBehaviour
 			
 			
 			
-			touchEffect.particleEmitter.emit = false;
 		}
 		
 		if (Input.GetMouseButtonUp(0))
 		{
 			_isClicking = false;
+			touchEffect.particleEmitter.emit = false;
 		}
 		
 		// While the button is held, the trail follows the pointer every frame.

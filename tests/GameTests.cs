@@ -158,11 +158,14 @@ public class ScreenTests : World
 		Host.Press(new Vector3(320, 480, 0));
 		Host.Step();
 		Assert.True(Find("BigStar(Clone)").particleEmitter.emit);
+		Assert.True(Find("Trail").particleEmitter.emit);
 		Assert.NotEqual(angle, Find("Loop").transform.localEulerAngles.z);
 		string view = Do("wait 0.1");
 		Assert.Contains("touch: star burst at (0.00, 0.00)", view);
 		Assert.Contains("spinner: Loop at 347°", view);
+		Host.Release();
 		view = Do("wait 0.5");
+		Assert.False(Find("Trail").particleEmitter.emit);
 		Assert.DoesNotContain("touch:", view);
 		Assert.Null(Find("BigStar(Clone)"));
 	}
