@@ -223,6 +223,7 @@ public class ImagePicker : MonoBehaviour
 				Texture2D downloadedTexture = www.texture;
 				
 				byte[] bytes = downloadedTexture.EncodeToPNG();
+				Destroy(downloadedTexture);
 				File.WriteAllBytes(targetPath, bytes);
 				
 				while (!File.Exists(targetPath)) { yield return null; }

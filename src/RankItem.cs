@@ -58,5 +58,6 @@ public class RankItem : MonoBehaviour
 			// On failure only an error is logged and the avatar stays as it was.
 			Debug.LogError("error : " + www.error);
 		}
+		www.Dispose();
 	}
 }

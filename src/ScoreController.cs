@@ -26,7 +26,7 @@ public class ScoreController : MonoBehaviour
     private const int SCORE_BONUS_05 = 10000;
     private const int SCORE_BONUS_06 = 20000;
     private const int SCORE_BONUS_07 = 50000;
-    private const int SCORE_BONUS_08 = 10000;
+    private const int SCORE_BONUS_08 = 100000;
 
     private const float PTS_NUMBER_LEN = 0.1f;
 	private const float PTS_STR_LEN = 0.17f;

@@ -195,6 +195,8 @@ public class SoundManager : MonoBehaviour {
                     if (!audioBGMs.ContainsKey(name)) {
                         audioBGMs.Add(name, ac);
                     }
+                    // A newer track or music turned off while loading wins over this one.
+                    if (name != _currentBGM || !_isUseBGM) return;
                     AudioManager.PlayBGM(audioBGMs[name], _audioSource, volume);
                     _isPausingBGM = false;
                 }));
