@@ -6,8 +6,8 @@ using System;
 /// </summary>
 public class CellItem : MonoBehaviour
 {
-	private const int GOLDEN_A = 1001;
-	private const int GOLDEN_B = 1002;
+	public const int GOLDEN_A = 1001;
+	public const int GOLDEN_B = 1002;
 
 	// Egg strength in hits, on the scale of GridController.BreakEggAroundEffect (adjacent count +
 	// 10 x combo): one match beside a soft egg breaks it, a hard one needs combo 2, stone combo 4.

@@ -12,7 +12,7 @@ public class CommonShareController : ShareController
 
 		// The localized "Share" text must hold placeholders {0} for the score and {1} for the
 		// link.
-		message = String.Format (message, score.ToString (),"Game link here!");
+		message = String.Format (message, score.ToString (),Config.GAME_LINK);
 		
         return message;
     }
@@ -23,7 +23,7 @@ public class CommonShareController : ShareController
 
 		string message = Localization.instance.Get ("Share");
 		
-		message = String.Format (message, score.ToString (),"Game link here!");
+		message = String.Format (message, score.ToString (),Config.GAME_LINK);
 		
         return message;
     }

@@ -511,8 +511,8 @@ public class PuzzleController : MonoBehaviour
 		// Inserts the golden pair as the next two drops, egg A first; m_HaveGoldenBall keeps this
 		// to once per stage.
 		if(m_PairCounter >= m_LvGeneral.GoldenBall && !m_HaveGoldenBall) {
-			StageContentFlowData ns = new StageContentFlowData(1001, 0, m_LvGeneral.GoldenBallEggA, -1, 0, 0);
-			StageContentFlowData ns2 = new StageContentFlowData(1002, 0, m_LvGeneral.GoldenBallEggB, -1, 0, 0);
+			StageContentFlowData ns = new StageContentFlowData(CellItem.GOLDEN_A, 0, m_LvGeneral.GoldenBallEggA, -1, 0, 0);
+			StageContentFlowData ns2 = new StageContentFlowData(CellItem.GOLDEN_B, 0, m_LvGeneral.GoldenBallEggB, -1, 0, 0);
 			m_LvContent.Insert(m_CurrentContent, ns2);
 			m_LvContent.Insert(m_CurrentContent, ns);
 			// Raising the count stops the meter from being tested at exactly the threshold again.

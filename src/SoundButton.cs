@@ -33,7 +33,7 @@ public class SoundButton : MonoBehaviour
 		{
 			// Turning sound off needs no call to stop the music here; turning it on restarts the
 			// title music.
-			SoundManager.Instance.BGM("bgm_top", true);
+			SoundManager.Instance.BGM(SoundName.BGM_TOP, true);
 		}
 	}
 	

@@ -21,18 +21,18 @@ public class TopSceneController : SSController
 	private void StartGameClick()
 	{
 		SoundManager.Instance.SE(SoundName.SE_SELECT);
-		SSSceneManager.Instance.Screen("StageScene");
+		SSSceneManager.Instance.Screen(SceneName.STAGE);
 	}
 
 	private void CollectionClick()
 	{
 		SoundManager.Instance.SE(SoundName.SE_SELECT);
-		SSSceneManager.Instance.Screen("CollectionScene");
+		SSSceneManager.Instance.Screen(SceneName.COLLECTION);
 	}
 
 	private void ShopClick()
 	{
-		SSSceneManager.Instance.Screen("ShopScene");
+		SSSceneManager.Instance.Screen(SceneName.SHOP);
 	}
 
 	private void KonchiClick()
