@@ -146,7 +146,6 @@ public class ImagePicker : MonoBehaviour
 		}
 		
 		while (!File.Exists(imagePath)) { yield return null; }
-		while (!File.Exists(imagePath)) { yield return null; }
 		
 		yield return new WaitForEndOfFrame();
 		

@@ -309,9 +309,6 @@ public class ScoreController : MonoBehaviour
 	{
 		m_CurrentScore += scr;
 
-        char[] t = m_CurrentScore.ToString().ToCharArray();
-        System.Array.Reverse(t);
-
 		m_PlayerScore.StaticSet(m_CurrentScore);
 
 		// The high score display only rises during play; m_HiScore itself is not changed here.

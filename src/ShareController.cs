@@ -67,11 +67,7 @@ public class ShareController : MonoBehaviour
 	
 	protected string ScreenShotImagePath()
 	{
-		string path = null;
-		{
-			path = Application.persistentDataPath + "/" + IMAGE_NAME_SHARE;
-		}
-		return path;
+		return Application.persistentDataPath + "/" + IMAGE_NAME_SHARE;
 	}
 	
 	void Awake()

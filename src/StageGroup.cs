@@ -70,7 +70,7 @@ public class StageGroup : GroupItem {
 
 			for (int j = 0; j < num.Length; j++)
 			{
-                GameObject number = Ultility.Instantiate(m_NumberPrefab) as GameObject;
+                GameObject number = Ultility.Instantiate(m_NumberPrefab);
                 UISprite n = number.GetComponent<UISprite>();
 
 				n.spriteName = "num_" + num[j];
