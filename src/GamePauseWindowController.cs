@@ -34,8 +34,8 @@ public class GamePauseWindowController : SSController
 	public override void OnEnable()
 	{
 		m_StageCode.StaticSet(GameSceneController.StageIndex);
-		int iD = StageDataManager.GetStageDescription(GameSceneController.StageIndex).BGId;
-		m_StageBackground.mainTexture = Resources.Load<Texture>("Background/" + iD);
+		int bgId = StageDataManager.GetStageDescription(GameSceneController.StageIndex).BGId;
+		m_StageBackground.mainTexture = Resources.Load<Texture>("Background/" + bgId);
 	}
 	
 	public override void OnShow()

@@ -82,8 +82,8 @@ public class StageClearWindowController : SSController
 		}
 
 		m_StageCode.StaticSet(GameSceneController.StageIndex);
-		int iD = StageDataManager.GetStageDescription(GameSceneController.StageIndex).BGId;
-		m_StageBackground.mainTexture = Resources.Load<Texture>("Background/" + iD);
+		int bgId = StageDataManager.GetStageDescription(GameSceneController.StageIndex).BGId;
+		m_StageBackground.mainTexture = Resources.Load<Texture>("Background/" + bgId);
 	}
 	
 	public override void OnShow()

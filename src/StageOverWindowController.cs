@@ -35,8 +35,8 @@ public class StageOverWindowController : SSController
 		// Stage code and background are refreshed on enable because the stage can change between
 		// openings.
 		m_StageCode.StaticSet(GameSceneController.StageIndex);
-		int iD = StageDataManager.GetStageDescription(GameSceneController.StageIndex).BGId;
-		m_StageBackground.mainTexture = Resources.Load<Texture>("Background/" + iD);
+		int bgId = StageDataManager.GetStageDescription(GameSceneController.StageIndex).BGId;
+		m_StageBackground.mainTexture = Resources.Load<Texture>("Background/" + bgId);
 	}
 	
 	public override void OnShow()

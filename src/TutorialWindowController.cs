@@ -15,10 +15,10 @@ public class TutorialWindowController : SSController
 	
 	public override void OnSet(object data)
 	{
-		int mData = (int) data;
+		int tutorialId = (int) data;
 		
 		// The data must be a boxed int; only the Japanese tutorial image is loaded.
-		m_Texture.mainTexture = Resources.Load<Texture>("Tutorial/tutorial_" + mData + "_ja");
+		m_Texture.mainTexture = Resources.Load<Texture>("Tutorial/tutorial_" + tutorialId + "_ja");
 	}
 
 	public override void OnKeyBack()

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the game's jobs rest on: matching, combos, eggs, drops, golden balls, stars, unlocks, timers.</summary>
+/// <summary>The rules the game rests on: matching, combos, eggs, drops, golden balls, stars, unlocks, timers.</summary>
 public class RulesTests : BoardWorld
 {
 	static string EggKind(CellItem c)
