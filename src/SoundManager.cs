@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class SoundManager : MonoBehaviour {
 
-    private Transform mainCamTransfom;
+    private Transform _emitter;
 
     private bool _isUseBGM;
     private bool _isUseSE;
@@ -29,7 +29,7 @@ public class SoundManager : MonoBehaviour {
 
     void Awake()
     {
-        mainCamTransfom = transform;
+        _emitter = transform;
 
         audioClips = new Dictionary<string, AudioClip>();
         audioBGMs = new Dictionary<string, AudioClip>();
@@ -133,7 +133,7 @@ public class SoundManager : MonoBehaviour {
                 audioClips.Add(name, Resources.Load(sound_se_path + name) as AudioClip);
             }
 
-            AudioManager.Play(audioClips[name], _audioSource, mainCamTransfom, volume);
+            AudioManager.Play(audioClips[name], _audioSource, _emitter, volume);
         }
     }
 
@@ -148,7 +148,7 @@ public class SoundManager : MonoBehaviour {
                 audioClips.Add(name, Resources.Load(sound_se_path + name) as AudioClip);
             }
 
-            AudioManager.Play(audioClips[name], _audioSource, mainCamTransfom, v);
+            AudioManager.Play(audioClips[name], _audioSource, _emitter, v);
         }
     }
 
